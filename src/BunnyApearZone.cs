@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BunnyApearZone : MonoBehaviour {
+
+	void Start () {
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ResourceList : MonoBehaviour {
+	public Sprite EGG;
+	
+}
