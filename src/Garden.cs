@@ -81,7 +81,7 @@ public class Garden : MonoBehaviour
       return;
     NotInteractiveObjectType type = col.GetComponent<NotInteractiveObjectType>();
     if(type != null)
-      if(type.type == NotInteractiveObjectType.STATE_HAND)
+      if(type.type == NotInteractiveObjectType.object_type.WATER_EFFECT)
         GrowAt(type.transform.position.x);
           
   }
@@ -168,7 +168,7 @@ public class Garden : MonoBehaviour
     for(i = 0; i < growing_seedlings.Count; i++)
     {
       // Removing at i and stepping back keeps the next item from being skipped.
-      if(growing_seedlings[i].state == Seedling.STATE_GROWN)
+      if(growing_seedlings[i].state == Seedling.STATE_GROWED)
       {
         growing_veggies.Add(growing_seedlings[i].GetVeggie());
         growing_seedlings[i].Hide();

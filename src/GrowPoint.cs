@@ -63,7 +63,7 @@ public class GrowPoint : MonoBehaviour
                 break;
             case STATE_FULL:
                 // Dragging frees the spot and restarts the 3-second regrow timer.
-                if (fruit_control != null && fruit_control.state == CharacterState.STATE_DRAGGING)
+                if (fruit_control != null && fruit_control.state == CharacterControl.STATE_DRAGGING)
                 {
                     fruit_control.SetToSave();
                     fruit = null;

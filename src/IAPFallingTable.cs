@@ -124,7 +124,7 @@ public class IAPFallingTable : MonoBehaviour {
 			}
 
 			if (click_table.state == ClickObject.STATE_CLICKED) {
-				click_table.state = ClickObject.STATE_IDLE;
+				click_table.state = ClickObject.STATE_ENABLED;
 				shop.Show ();
 				Hide ();
 			}

@@ -368,8 +368,8 @@ public class Market : MonoBehaviour
         
         if(spawned_gift != null)
         {
-            // Opening is detected by the gift's click object becoming hidden.
-            if(spawned_gift.GetComponent<ClickObject>().state == ClickObject.STATE_HIDDEN)
+            // Opening is detected by the gift's click object being clicked.
+            if(spawned_gift.GetComponent<ClickObject>().state == ClickObject.STATE_CLICKED)
             {
                 effects_list.sound_manager.PlaySound(effects_list.sound_manager.gift_open, 1);
                 SpawnResource(new Vector3(spawned_gift.transform.position.x, spawned_gift.transform.position.y, -5f));

@@ -50,7 +50,7 @@ public class ObjectNames
 			return "Hats";
 		if (_object.type == CharacterControl.object_type.OTHER)
 			return "Items";
-		if (_object.type == CharacterControl.object_type.CHAR)
+		if (_object.type == CharacterControl.object_type.CHARACTER)
 			return "Characters";
 		return "Items";
 	}

@@ -24,7 +24,7 @@ public class PaintGunArea : MonoBehaviour
 
     void Update()
     {
-        if (paint_gun.state == CharacterState.STATE_DRAGGING)
+        if (paint_gun.state == CharacterControl.STATE_DRAGGING)
         {
             // The analytics event is sent once per drag, not every frame.
             if (!start_paint)

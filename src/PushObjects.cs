@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Spine.Unity;
 
 /// <summary>
 /// Carries grounded characters along with a horizontally moving platform by the platform's

@@ -38,7 +38,7 @@ namespace CalneNor
             // starts at most once per Init.
             if (state == STATE_INITIALIZING && AppConfig.state == 1)
             {
-                Debug.Log("FlurryWrappr initializing: " + AppConfig.settings.flurry_app_key);
+                Debug.Log("FlurryWrappr initializing: " + AppConfig.settings.flurry_id);
 
                 // A null or empty id disables analytics until Init is called again.
                 if (AppConfig.settings.flurry_id == null || AppConfig.settings.flurry_id == string.Empty)
