@@ -19,7 +19,6 @@ namespace UnityEngine {
 		internal static Action pending_scene;
 		internal static Camera main_camera;
 		internal static int frame;
-		internal static bool in_step;
 		/// <summary>Every Debug.Log message.</summary>
 		public static List<string> logs = new List<string>();
 		/// <summary>Every clip name an AudioSource started (Play or PlayOneShot), in order.</summary>
@@ -30,7 +29,7 @@ namespace UnityEngine {
 			foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			objects.Clear(); doomed.Clear(); later.Clear(); scenes.Clear(); resources.Clear(); operations.Clear();
 			logs.Clear(); sounds.Clear(); Input.Clear();
-			pending_scene = null; main_camera = null; frame = 0; in_step = false;
+			pending_scene = null; main_camera = null; frame = 0;
 			Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0; Time.frameCount = 0;
 			Screen.width = 1280; Screen.height = 720;
 			persistentDataPath = Path.Combine(Path.GetTempPath(), "engine_" + Guid.NewGuid().ToString("N"));
@@ -42,25 +41,22 @@ namespace UnityEngine {
 		public static void Run (int _frames, float _dt = 1f / 60f) { for (int i = 0; i < _frames; i++) Step(_dt); }
 
 		public static void Step (float _dt = 1f / 60f) {
-			in_step = true;
-			try {
-				frame++; Time.frameCount = frame;
-				Time.deltaTime = Time.unscaledDeltaTime = _dt; Time.time += _dt;
-				if (pending_scene != null) { var build = pending_scene; pending_scene = null; SwapScene(build); }
-				Input.Advance();
-				// Objects made during Start start in the same frame, before any Update.
-				for (var todo = Behaviours(); todo.Count > 0; todo = Behaviours().Where(m => m.on && !m.started).ToList())
-					foreach (var m in todo) if (m.on && !m.started) { m.started = true; Call(m, "Start"); }
-				Physics2D.Triggers();
-				foreach (var m in Behaviours()) if (m.on && m.started) Call(m, "Update");
-				foreach (var a in Active().SelectMany(g => g.components).OfType<Animator>().ToList()) if (a.enabled && !a.destroyed) a.Advance(_dt);
-				var due = later.Where(l => l.frame <= frame).ToList();
-				later.RemoveAll(l => l.frame <= frame);
-				foreach (var l in due) l.action();
-				foreach (var op in operations.ToList()) op.Tick();
-				foreach (var ps in Active().SelectMany(g => g.components).OfType<ParticleSystem>()) ps.collisions.Clear();
-				Flush();
-			} finally { in_step = false; }
+			frame++; Time.frameCount = frame;
+			Time.deltaTime = Time.unscaledDeltaTime = _dt; Time.time += _dt;
+			if (pending_scene != null) { var build = pending_scene; pending_scene = null; SwapScene(build); }
+			Input.Advance();
+			// Objects made during Start start in the same frame, before any Update.
+			for (var todo = Behaviours(); todo.Count > 0; todo = Behaviours().Where(m => m.on && !m.started).ToList())
+				foreach (var m in todo) if (m.on && !m.started) { m.started = true; Call(m, "Start"); }
+			Physics2D.Triggers();
+			foreach (var m in Behaviours()) if (m.on && m.started) Call(m, "Update");
+			foreach (var a in Active().SelectMany(g => g.components).OfType<Animator>().ToList()) if (a.enabled && !a.destroyed) a.Advance(_dt);
+			var due = later.Where(l => l.frame <= frame).ToList();
+			later.RemoveAll(l => l.frame <= frame);
+			foreach (var l in due) l.action();
+			foreach (var op in operations.ToList()) op.Tick();
+			foreach (var ps in Active().SelectMany(g => g.components).OfType<ParticleSystem>()) ps.collisions.Clear();
+			Flush();
 		}
 
 		public static void Later (Action _action, int _frames = 1) => later.Add((frame + Math.Max(1, _frames), _action));
@@ -223,14 +219,14 @@ namespace UnityEngine {
 		}
 
 		static bool Serialized (FieldInfo _f, bool _engine_type) =>
-			!_f.Attributes.HasFlag(FieldAttributes.NotSerialized) && !_f.IsInitOnly && !_f.IsLiteral && (_f.IsPublic || _engine_type || _f.IsDefined(typeof(SerializeField)))
+			!_f.IsDefined(typeof(NonSerializedAttribute)) && !_f.IsInitOnly && !_f.IsLiteral && (_f.IsPublic || _engine_type || _f.IsDefined(typeof(SerializeField)))
 			&& (_engine_type || SerializableType(_f.FieldType));
 
 		static bool SerializableType (Type _t) =>
 			_t.IsPrimitive || _t.IsEnum || _t == typeof(string) || _t.IsValueType || typeof(Object).IsAssignableFrom(_t)
 			|| (_t.IsArray && SerializableType(_t.GetElementType()))
 			|| (_t.IsGenericType && _t.GetGenericTypeDefinition() == typeof(List<>) && SerializableType(_t.GetGenericArguments()[0]))
-			|| (_t.IsClass && _t.Attributes.HasFlag(TypeAttributes.Serializable) && !typeof(Delegate).IsAssignableFrom(_t));
+			|| (_t.IsClass && _t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(_t));
 
 		static void CopyFields (object _from, object _to, Dictionary<object, object> _map) {
 			for (var t = _from.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType) {
@@ -257,7 +253,7 @@ namespace UnityEngine {
 				}
 			}
 			var type = _v.GetType();
-			if (type.IsClass && type.Attributes.HasFlag(TypeAttributes.Serializable) && type.Assembly != typeof(object).Assembly) {
+			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly) {
 				var n = Activator.CreateInstance(type, true);
 				CopyFields(_v, n, _map);
 				return n;

@@ -97,7 +97,7 @@ namespace UnityEngine {
 		static void FieldsOnly (JsonTypeInfo _info) {
 			if (_info.Kind != JsonTypeInfoKind.Object) return;
 			foreach (var p in _info.Properties.ToList())
-				if (p.AttributeProvider is not FieldInfo f || f.Attributes.HasFlag(FieldAttributes.NotSerialized)) _info.Properties.Remove(p);
+				if (p.AttributeProvider is not FieldInfo f || f.IsDefined(typeof(NonSerializedAttribute))) _info.Properties.Remove(p);
 		}
 		public static string ToJson (object _obj, bool _pretty = false) =>
 			_obj == null ? "" : JsonSerializer.Serialize(_obj, _obj.GetType(), new JsonSerializerOptions(options) { WriteIndented = _pretty });
