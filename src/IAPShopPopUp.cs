@@ -35,6 +35,7 @@ public class IAPShopPopUp : MonoBehaviour {
 	public GameObject shop_btn;
 
 	IAPCover locked_location_cover;
+	CarButton car_button;
 
 	Animator animator;
 
@@ -69,6 +70,8 @@ public class IAPShopPopUp : MonoBehaviour {
 		if (_val) {
 			// BOUGHT!!
 			iap_lock_locations.LockAll(false);
+			if (car_button != null)
+				car_button.car_select.UnloclAll ();
 
 			shop_btn.SetActive(false);
 
@@ -81,6 +84,12 @@ public class IAPShopPopUp : MonoBehaviour {
 		if (_val) {
 			// BOUGHT!!
 			CalneNor.AdServices.ad_completed = false;
+
+			if (car_button != null) {
+				car_button.ChangeCar (true);
+				Hide ();
+				return;
+			}
 
 			IAPCover location = iap_lock_locations.GetLocation ();
 			iap_lock_locations.LockLocation (location, false);
@@ -95,6 +104,12 @@ public class IAPShopPopUp : MonoBehaviour {
 		}
 	}
 
+	public void ShowCarUnlock(CarButton _button) {
+		if (state == STATE_DISABLED)
+			car_button = _button;
+		Show ();
+	}
+
 	public void Show() {
 		
 		if (state == STATE_DISABLED) {
@@ -105,7 +120,7 @@ public class IAPShopPopUp : MonoBehaviour {
 
 			touch_controller.CanTouch (false);
 
-			if (iap_lock_locations.GetLocation () != null) {
+			if (iap_lock_locations.GetLocation () != null || car_button != null) {
 				table_ren.enabled = true;
 				short_table_ren.enabled = false;
 				ad_cont.SetActive (true);
@@ -124,6 +139,7 @@ public class IAPShopPopUp : MonoBehaviour {
 		
 		if (state == STATE_ENABLED) {
 			touch_controller.CanTouch (true);
+			car_button = null;
 			state = STATE_HIDE;
 		}
 	}
@@ -151,7 +167,7 @@ public class IAPShopPopUp : MonoBehaviour {
 		if (state != STATE_ENABLED)
 			return;
 
-		if (iap_lock_locations.GetLocation () != null) {
+		if (iap_lock_locations.GetLocation () != null || car_button != null) {
 			CalneNor.AdServices.ShowAd ("purchase_branch");
 		}
 
