@@ -86,7 +86,7 @@ public class Garden : MonoBehaviour
           
   }
 
-  void GrowAt(float _x)
+  public void GrowAt(float _x)
   {
     // Accepts touches up to half a step beyond each end of the bed.
     if(_x < garden_start_x - step_lenght/2 || _x > garden_start_x + total_lenght + step_lenght/2)

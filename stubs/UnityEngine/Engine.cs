@@ -87,6 +87,7 @@ namespace UnityEngine {
 		public static void ReportParticleCollision (ParticleSystem _ps, GameObject _other, Vector3 _point) {
 			_ps.collisions.Add((_other, _point));
 			Send(_other, "OnParticleCollision", _ps.gameObject);
+			Send(_ps.gameObject, "OnParticleCollision", _other);
 		}
 
 		public static void Pause (bool _paused) {
