@@ -28,7 +28,6 @@ public static class Program {
 			Engine.Step ();
 		}
 		PrintView ();
-		PrintCharacters ();
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
 			string[] w = line.Split (new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
