@@ -56,7 +56,7 @@ public class IAPTests
 
 	// Camera (easing from x 0 to 20 at start), two locked locations at x 20 and 60 with an animal and a
 	// lock manager each, the falling table, the shop popup and three cars, Car0 preselected.
-	void Build()
+	internal void Build()
 	{
 		FreshStore();
 		cam = Make("Main Camera").AddComponent<Camera>();

@@ -16,14 +16,14 @@ public class ServicesTests
     const string DEAD_COLLECT = "http://127.0.0.1:9/collect";
 
     // Steps frames, at least one, until _done holds (downloads run on other threads).
-    static void RunUntil(Func<bool> _done, float _dt = 1f / 60f)
+    internal static void RunUntil(Func<bool> _done, float _dt = 1f / 60f)
     {
         for (int i = 0; i == 0 || (i < 2000 && !_done()); i++) { Engine.Step(_dt); System.Threading.Thread.Sleep(1); }
         Assert.True(_done());
     }
 
     // The shipped config with _edit applied, as a file URL.
-    static string Config(Action<AppConfigData> _edit)
+    internal static string Config(Action<AppConfigData> _edit)
     {
         var data = JsonUtility.FromJson<AppConfigData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "app_config.json")));
         _edit(data);
@@ -34,7 +34,7 @@ public class ServicesTests
 
     static string Only(int _network) => Config(d => d.ad_networks.ForEach(n => n.settings.enabled = n.ad_network_id == _network));
 
-    static AdServices Services(string _config_url = null, string _collect_url = DEAD_COLLECT)
+    internal static AdServices Services(string _config_url = null, string _collect_url = DEAD_COLLECT)
     {
         var services = new GameObject("AdServices").AddComponent<AdServices>();
         if (_config_url != null) services.config_url = _config_url;
