@@ -1,20 +1,13 @@
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 using type = CharacterControl.object_type;
 
 // The refusals and alternatives of CharacterControl's rules: touches it must not take, drop targets that say no,
 // the ground under it, Reset, and produce the market doesn't ask for.
 public class CharacterRulesTests {
 	const float GROUND = Config.GROUND_LEVEL;
-
-	static Vector3 At (float _x, float _y) {
-		return new Vector3 (_x, _y, 0);
-	}
-
-	static void Near (Vector3 _expected, Vector3 _actual) {
-		Assert.True (Vector2.Distance (_expected, _actual) < 0.01f, "expected " + _expected + ", was " + _actual);
-	}
 
 	[Fact]
 	public void TouchesRefused () {
@@ -83,7 +76,7 @@ public class CharacterRulesTests {
 		TestScene.Drag (At (-3, -3.75f), At (-6, 0));
 		Assert.Null (horse.GetCharacterObject ());
 		Engine.Run (60);
-		Near (At (-6, GROUND), chick.transform.position);
+		Near (new Vector3 (-6, GROUND, -1), chick.transform.position);
 		TestScene.Drag (At (-6, GROUND), At (-3, -4.2f));
 		Assert.Equal (chick, horse.GetCharacterObject ());
 	}
@@ -119,10 +112,10 @@ public class CharacterRulesTests {
 		Engine.Run (30);
 		Assert.Null (cow.GetHatObject ());
 		Assert.Equal (CharacterControl.STATE_RESTING, hat.state);
-		Near (At (0, -4.2f), hat.transform.position);
+		Near (new Vector3 (0, -4.2f, -1), hat.transform.position);
 		hat.Reset (true);
 		Engine.Run (60);
-		Near (At (0, GROUND), hat.transform.position);
+		Near (new Vector3 (0, GROUND, -1), hat.transform.position);
 	}
 
 	[Fact]

@@ -1,18 +1,11 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestScene;
 
 // Issue 3: the object a child moves (CharacterControl) through the scripts that follow it.
 public class CharacterTests {
 	const float GROUND = Config.GROUND_LEVEL;
-
-	static Vector3 At (float _x, float _y) {
-		return new Vector3 (_x, _y, 0);
-	}
-
-	static void Near (Vector3 _expected, Vector3 _actual) {
-		Assert.True (Vector3.Distance (_expected, _actual) < 0.01f, "expected " + _expected + ", was " + _actual);
-	}
 
 	[Fact]
 	public void DragAndDrop () {

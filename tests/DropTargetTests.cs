@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 using TMPro;
 using type = CharacterControl.object_type;
 
@@ -8,14 +9,6 @@ using type = CharacterControl.object_type;
 // and garden reached through CharacterControl.
 public class DropTargetTests {
 	const float GROUND = Config.GROUND_LEVEL;
-
-	static Vector3 At (float _x, float _y) {
-		return new Vector3 (_x, _y, 0);
-	}
-
-	static void Near (Vector3 _expected, Vector3 _actual, float _delta = 0.01f) {
-		Assert.True (Vector3.Distance (_expected, _actual) < _delta, "expected " + _expected + ", was " + _actual);
-	}
 
 	static GameObject Prefab (string _name, type _type = type.FOOD) {
 		return TestScene.Prefab (TestScene.Character (_name, 0, 0, _type));

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 // Small scene builders shared by the tests: the camera with the scene's lists, locations, draggable objects and touches.
 public static class TestScene {
@@ -95,5 +96,13 @@ public static class TestScene {
 		Engine.TouchBegin (a.x, a.y);
 		Engine.Step ();
 		Release ();
+	}
+
+	public static Vector3 At (float _x, float _y) {
+		return new Vector3 (_x, _y, 0);
+	}
+
+	public static void Near (Vector3 _expected, Vector3 _actual, float _delta = 0.01f) {
+		Assert.True (Vector3.Distance (_expected, _actual) < _delta, "expected " + _expected + ", was " + _actual);
 	}
 }
