@@ -198,6 +198,7 @@ public class ClickObject : MonoBehaviour
 						if (touch_time < 0.3f && Mathf.Abs(x_change) < 15 && Mathf.Abs(y_change) < 15)
 						{
 							state = STATE_CLICKED;
+							touch_time = 0;
 							clicked = false;
 						}
 						else

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Truck lift: while a button is held the platform moves between its start height and 1.5 units
-/// above, and the two arms turn with it.
+/// Truck lift: a tap on a button moves the platform to the end of its travel, its start height or
+/// 1.5 units above, and the two arms turn with it.
 /// </summary>
 public class GarageLevels : MonoBehaviour
 {
@@ -63,6 +63,8 @@ public class GarageLevels : MonoBehaviour
           // Both arms pivot on the right arm's position, turning in opposite directions.
           level_left.transform.RotateAround(level_right.transform.position, Vector3.forward, -level_rotate_speed * Time.deltaTime);
         }
+        else
+          up_button.state = ClickObject.STATE_ENABLED;
       }
       else if(down_button.state == ClickObject.STATE_CLICKED)
       { 
@@ -74,6 +76,8 @@ public class GarageLevels : MonoBehaviour
           level_right.transform.RotateAround(level_right.transform.position, Vector3.forward, -level_rotate_speed * Time.deltaTime);
           level_left.transform.RotateAround(level_right.transform.position, Vector3.forward, level_rotate_speed * Time.deltaTime);
         }
+        else
+          down_button.state = ClickObject.STATE_ENABLED;
       }
       //the outer part of each stick lowers/lifts 2 times slower than the inner part
       level_right.transform.position = new Vector3(level_start_pos.x, level_start_pos.y + (level_ground.transform.position.y - level_start_pos.y)/2, level_right.transform.position.z); 

@@ -172,6 +172,20 @@ public class EngineJobsTests {
 	}
 
 	[Fact]
+	public void EachOfSeveralQuickTapsInARowClicks () {
+		Engine.Reset ();
+		Router ();
+		Cam ();
+		var gift = Button ("Gift", 0);
+		Engine.Step ();
+		for (int i = 0; i < 8; i++) {
+			Tap (Vector3.zero, 5);
+			Assert.Equal (ClickObject.STATE_CLICKED, gift.state);
+			Engine.Run (60);
+		}
+	}
+
+	[Fact]
 	public void GoToSceneFadesOutLoadsWithTheLoaderAndKeepsTheSoundtrack () {
 		Engine.Reset ();
 		Engine.RegisterScene ("Market", () => new GameObject ("Stall"));
@@ -296,7 +310,7 @@ public class EngineJobsTests {
 	}
 
 	[Fact]
-	public void TheGarageLiftRisesWhileUpIsClickedAndLowersOnDown () {
+	public void ATapOnUpRaisesTheGarageLiftToTheTopAndATapOnDownBringsItBack () {
 		Engine.Reset ();
 		Router ();
 		Cam ();
@@ -325,10 +339,9 @@ public class EngineJobsTests {
 		Assert.InRange (turned, 36, 40);
 		Assert.Equal (360 - turned, garage.level_left.transform.eulerAngles.z, 2);
 
+		Assert.Equal (ClickObject.STATE_ENABLED, up.state);
+
 		Tap (down.transform.position);
-		Engine.Run (10);
-		Assert.InRange (garage.level_ground.transform.position.y, -0.5f, -0.45f);
-		up.state = ClickObject.STATE_ENABLED;
 		Engine.Run (60);
 		Assert.InRange (garage.level_ground.transform.position.y, -2.04f, -2f);
 		Assert.InRange (garage.level_left.transform.position.y, -2.02f, -2f);
