@@ -179,7 +179,7 @@ public class CharacterControl : MonoBehaviour {
 			Hold (null, market.transform, transform.position - market.transform.position);
 			return;
 		}
-		if (locations_list != null && InLocation (locations_list.CAR_BODY)) {
+		if (current_location != null) {
 			car_body = current_location.GetComponentInParent<CarBody> ();
 		}
 		StartFall (true);
@@ -374,7 +374,8 @@ public class CharacterControl : MonoBehaviour {
 
 	void OnTriggerEnter2D (Collider2D _col) {
 		GetLists ();
-		if (locations_list == null || locations.Contains (_col.gameObject)) {
+		// Its own parts, such as a car's own body, are never where it is.
+		if (locations_list == null || locations.Contains (_col.gameObject) || _col.transform.IsChildOf (transform)) {
 			return;
 		}
 		foreach (System.Reflection.FieldInfo field in typeof (LocationsList).GetFields ()) {
@@ -384,6 +385,11 @@ public class CharacterControl : MonoBehaviour {
 				PickLocation ();
 				return;
 			}
+		}
+		// Any car's body counts as the car-body location.
+		if (_col.isTrigger && _col.GetComponentInParent<CarBody> () != null) {
+			locations.Add (_col.gameObject);
+			PickLocation ();
 		}
 	}
 

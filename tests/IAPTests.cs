@@ -253,6 +253,47 @@ public class IAPTests
 		AssertLocked(1, true);
 	}
 
+	// Each car with a body on top, as CarButton's cars have: a trigger with a CarBody and a floor to rest on.
+	[Fact]
+	public void ChosenCarCarriesWhatIsPutOnItsBodyAndRestsOnTheGround()
+	{
+		Engine.Reset();
+		Build();
+		cam.gameObject.AddComponent<LocationsList>();
+		foreach (var b in buttons)
+		{
+			b.Car.AddComponent<BoxCollider2D>().size = new Vector2(4, 1);
+			var body = Make("Body", 0, -3, b.Car);
+			body.AddComponent<BoxCollider2D>().isTrigger = true;
+			body.GetComponent<BoxCollider2D>().size = new Vector2(4, 2);
+			body.AddComponent<CarBody>();
+			Make("Floor", 0, -3.6f, body).AddComponent<BoxCollider2D>().size = new Vector2(4, 0.2f);
+		}
+		var bucket = Make("Bucket", 118, Config.GROUND_LEVEL);
+		bucket.AddComponent<BoxCollider2D>();
+		bucket.AddComponent<CharacterControl>().type = CharacterControl.object_type.OTHER;
+		Engine.Run(150);
+		RunUntil(() => AdServices.CanShowAd("purchase_branch"));
+		OpenFromCar(1);
+		Engine.Press(popup.gameObject, "ShowAd");
+		RunUntil(() => buttons[1].state == CarButton.STATE_ACTIVE);
+		cam.GetComponent<CameraMovement>().MoveCameraTo(123);
+		Engine.Run(60);
+
+		var car = buttons[1].Car;
+		TestScene.Drag(new Vector3(123, 2, 0), new Vector3(123, -3, 0));
+		Engine.Run(120);
+		TestScene.Near(new Vector3(123, Config.GROUND_LEVEL, 0), car.transform.position);
+		TestScene.Drag(bucket.transform.position, new Vector3(123, -3.5f, 0));
+		Engine.Run(120);
+		TestScene.Near(new Vector3(123, -4.06f, 0), bucket.transform.position);
+		TestScene.Drag(new Vector3(121.5f, -4.8f, 0), new Vector3(126, -3, 0));
+		Engine.Run(360);
+		Assert.Equal(CharacterControl.STATE_RESTING, car.GetComponent<CharacterControl>().state);
+		TestScene.Near(new Vector3(126, Config.GROUND_LEVEL, 0), car.transform.position);
+		TestScene.Near(new Vector3(126, -4.06f, 0), bucket.transform.position);
+	}
+
 	[Fact]
 	public void SwitchedCarIsSavedAndActiveOnNextStart()
 	{

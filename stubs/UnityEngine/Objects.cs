@@ -136,6 +136,7 @@ namespace UnityEngine {
 			Engine.Refresh(gameObject);
 		}
 		public Transform root => parent_ is null ? this : parent_.root;
+		public bool IsChildOf (Transform _parent) => this == _parent || (parent_ is not null && parent_.IsChildOf(_parent));
 		public int childCount => children.Count;
 		public Transform GetChild (int _index) => children[_index];
 		public IEnumerator GetEnumerator () => children.ToArray().GetEnumerator();
