@@ -261,6 +261,10 @@ public static class FarmScene {
 		transition.touch_controller = touch;
 		transition.audio_source = transition.gameObject.AddComponent<AudioSource> ();
 		Fill (transition, typeof (AudioClip), n => Engine.Clip (n, 1));
+		var music = new GameObject ("Soundtrack").AddComponent<AudioSource> ();
+		music.clip = Engine.Clip ("farm_theme", 120);
+		music.loop = true;
+		transition.soundtrack_prefab = Engine.MakePrefab (music.gameObject);
 		var fade = new RuntimeAnimatorController ();
 		fade.AddState ("FadeIn", 0.5f);
 		fade.AddState ("Idle", 1, true);

@@ -1,6 +1,6 @@
 // The start: builds the farm scene and plays the engine's part (see README.md).
 // dotnet run --project example -- [scene] [save folder]; scenes: Farm (default), "Scene 1", "Scene 2".
-// Input, one line each: wait N | touch X Y | move X Y | end | click OBJECT METHOD | pause | resume
+// Input, one line each: wait N | touch X Y | move X Y | end | click OBJECT METHOD [= ARG] | pause | resume
 // (frames of 1/60 s; touches in screen pixels, one finger).
 using System;
 using System.Globalization;
@@ -50,6 +50,11 @@ public static class Program {
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<TextMeshPro> ()) {
 			Console.WriteLine ("text " + t.name + ": " + t.text);
 		}
+		foreach (var a in UnityEngine.Object.FindObjectsOfType<AudioSource> ()) {
+			if (a.isPlaying) {
+				Console.WriteLine ("playing " + a.name + (a.clip != null ? ": " + a.clip.name : ""));
+			}
+		}
 		return 0;
 	}
 
@@ -72,14 +77,15 @@ public static class Program {
 			Engine.TouchEnd ();
 			break;
 		case "click":
-			// The last word is the method; the object's name may hold spaces.
-			string name = string.Join (" ", _w, 1, _w.Length - 2);
+			// The last word before "=" is the method; the object's name and the argument after "=" may hold spaces.
+			int end = Array.IndexOf (_w, "=") < 0 ? _w.Length : Array.IndexOf (_w, "=");
+			string name = string.Join (" ", _w, 1, end - 2);
 			var obj = GameObject.Find (name);
 			if (obj == null) {
 				Console.WriteLine ("no object " + name);
 				return;
 			}
-			Engine.Press (obj, _w [_w.Length - 1]);
+			Engine.Press (obj, _w [end - 1], end < _w.Length ? string.Join (" ", _w, end + 1, _w.Length - end - 1) : null);
 			break;
 		case "pause":
 		case "resume":

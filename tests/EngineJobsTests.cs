@@ -190,7 +190,7 @@ public class EngineJobsTests {
 		Engine.Reset ();
 		Engine.RegisterScene ("Market", () => new GameObject ("Stall"));
 		var track = new GameObject ("Soundtrack");
-		track.AddComponent<AudioSource> ();
+		track.AddComponent<AudioSource> ().clip = Engine.Clip ("farm", 60);
 		Engine.MakePrefab (track);
 		var go = new GameObject ("Transition");
 		var fade = new RuntimeAnimatorController ();
@@ -214,7 +214,8 @@ public class EngineJobsTests {
 		var music = GameObject.Find ("Soundtrack");
 		Assert.True (music != null);
 
-		transition.GoToScene ("Market");
+		// A UI button with its argument set.
+		Engine.Press (go, "GoToScene", "Market");
 		var shown = new List<int> ();
 		int frames = 0;
 		for (; frames < 300 && GameObject.Find ("Stall") == null; frames++) {
@@ -231,6 +232,8 @@ public class EngineJobsTests {
 		Assert.Equal (new[] { -1, 0, 1, 2 }, shown);
 		Assert.True (transition == null);
 		Assert.Same (music, GameObject.Find ("Soundtrack"));
+		Assert.Equal (1, TestScene.Count ("Soundtrack"));
+		Assert.True (music.GetComponent<AudioSource> ().isPlaying);
 	}
 
 	[Fact]

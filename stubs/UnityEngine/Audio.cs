@@ -1,5 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): AudioClip, AudioSource (silent; isPlaying follows the clip's length) and
-// ParticleSystem (modules as settings, collisions reported by the host).
+// Stand-in for Unity's engine (UnityEngine): AudioClip, AudioSource (silent; isPlaying follows the clip's length; plays on
+// awake unless set otherwise) and ParticleSystem (modules as settings, collisions reported by the host).
 using System;
 using System.Collections.Generic;
 
@@ -12,11 +12,12 @@ namespace UnityEngine {
 	public sealed class AudioSource : Behaviour {
 		[NonSerialized] float started = float.NaN;
 		[NonSerialized] float one_shot_end = float.NegativeInfinity;
+		[NonSerialized] internal bool alive;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; }
+		public bool playOnAwake { get; set; } = true;
 		public bool mute { get; set; }
 		public bool isPlaying =>
 			(!float.IsNaN(started) && clip != null && (loop || Time.time - started < clip.length)) || Time.time < one_shot_end;

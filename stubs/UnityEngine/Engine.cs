@@ -94,7 +94,7 @@ namespace UnityEngine {
 			foreach (var g in Active().ToList()) Send(g, "OnApplicationPause", _paused);
 		}
 
-		public static void Press (GameObject _obj, string _method) => Send(_obj, _method, null);
+		public static void Press (GameObject _obj, string _method, object _arg = null) => Send(_obj, _method, _arg);
 
 		// ---- engine internals ----
 		internal static IEnumerable<GameObject> Active () => objects.Where(g => g.InScene && g.activeInHierarchy).ToList();
@@ -104,9 +104,15 @@ namespace UnityEngine {
 		}
 		static List<MonoBehaviour> Behaviours () => Active().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 
-		// Brings Awake/OnEnable/OnDisable in line with the activity of every MonoBehaviour below _go.
+		// Brings Awake/OnEnable/OnDisable in line with the activity of every MonoBehaviour below _go; an AudioSource that
+		// comes alive plays on awake.
 		internal static void Refresh (GameObject _go) {
 			foreach (var g in Tree(_go).ToList()) {
+				foreach (var a in g.components.OfType<AudioSource>()) {
+					bool alive = g.InScene && g.activeInHierarchy && a.enabled && !a.destroyed;
+					if (alive && !a.alive && a.playOnAwake && a.clip != null) a.Play();
+					a.alive = alive;
+				}
 				foreach (var m in g.components.OfType<MonoBehaviour>().ToList()) {
 					if (m.destroyed) continue;
 					bool live = g.InScene && g.activeInHierarchy;
