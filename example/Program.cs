@@ -78,7 +78,10 @@ public static class Program {
 			break;
 		case "click":
 			// The last word before "=" is the method; the object's name and the argument after "=" may hold spaces.
-			int end = Array.IndexOf (_w, "=") < 0 ? _w.Length : Array.IndexOf (_w, "=");
+			int end = Array.IndexOf (_w, "=");
+			if (end < 0) {
+				end = _w.Length;
+			}
 			string name = string.Join (" ", _w, 1, end - 2);
 			var obj = GameObject.Find (name);
 			if (obj == null) {
