@@ -52,7 +52,7 @@ public class AdsTestSuite : MonoBehaviour
     {
         // With ".##", 0.25 shows as ".25" and 2.5 as "2.5".
         forced_ads_timeout.text = "Foreced Ads Timeout: " + (AdServices.forced_ads_timeout).ToString(".##");
-        forced_location_branch_end_timeout.text = "Foreced Ads Timeout: " + (AdServices.forced_location_branch_end_timeout).ToString(".##");
+        forced_location_branch_end_timeout.text = "Forced Location Branch End Timeout: " + (AdServices.forced_location_branch_end_timeout).ToString(".##");
 
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Chartboost SDK (ChartboostSDK): no ads are fetched. A cache reports the
-// location cached, and a show reports display, completion (videos) and dismissal, each on a
+// location cached (or, while a test sets no_fill, that no ad was found), and a show reports display, completion (videos) and dismissal, each on a
 // later frame.
 using System;
 using UnityEngine;
@@ -52,6 +52,7 @@ namespace ChartboostSDK
         public static event Action<CBLocation, int> didCompleteRewardedVideo;
         public static event Action<CBLocation, CBImpressionError> didFailToLoadRewardedVideo;
         public static event Action<CBLocation> willDisplayVideo;
+        public static bool no_fill;
 
         public static void CreateWithAppId(string appId, string appSignature)
         {
@@ -60,11 +61,13 @@ namespace ChartboostSDK
 
         public static void cacheInterstitial(CBLocation location)
         {
+            if (no_fill) { Engine.Later(() => didFailToLoadInterstitial?.Invoke(location, CBImpressionError.NoAdFound)); return; }
             Engine.Later(() => didCacheInterstitial?.Invoke(location));
         }
 
         public static void cacheRewardedVideo(CBLocation location)
         {
+            if (no_fill) { Engine.Later(() => didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound)); return; }
             Engine.Later(() => didCacheRewardedVideo?.Invoke(location));
         }
 

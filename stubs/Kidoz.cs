@@ -1,4 +1,5 @@
-// Stand-in for the Kidoz SDK (KidozSDK): no ads are fetched. A load reports ready, and a show
+// Stand-in for the Kidoz SDK (KidozSDK): no ads are fetched. A load reports ready once init has
+// had a developer id and token (else it fails; while a test sets no_fill, no offers), and a show
 // reports opened (and video started), done for a video, then closed, each on a later frame.
 using System;
 using UnityEngine;
@@ -19,15 +20,29 @@ namespace KidozSDK
         public static event Action<string> rewardedReady;
         public static event Action<string> rewardedOnLoadFail;
         public static event Action<string> rewardedOnNoOffers;
+        public static bool no_fill;
+        private static bool initialized;
+
+        public static void init(string developerID, string token)
+        {
+            initialized = !string.IsNullOrEmpty(developerID) && !string.IsNullOrEmpty(token);
+        }
 
         public static void loadInterstitialAd(bool autoShow)
         {
-            Engine.Later(() => interstitialReady?.Invoke(""));
+            Engine.Later(() => Load(interstitialReady, interstitialOnLoadFail, interstitialOnNoOffers));
         }
 
         public static void loadRewardedAd(bool autoShow)
         {
-            Engine.Later(() => rewardedReady?.Invoke(""));
+            Engine.Later(() => Load(rewardedReady, rewardedOnLoadFail, rewardedOnNoOffers));
+        }
+
+        private static void Load(Action<string> ready, Action<string> fail, Action<string> no_offers)
+        {
+            if (!initialized) { fail?.Invoke("not initialized"); }
+            else if (no_fill) { no_offers?.Invoke(""); }
+            else { ready?.Invoke(""); }
         }
 
         public static void showInterstitial()

@@ -1,5 +1,5 @@
 // Stand-in for the AwesomeAds SDK (tv.superawesome.sdk.publisher): no ads are fetched. A load
-// makes the placement available and reports adLoaded; play reports adShown, adEnded (videos)
+// makes the placement available and reports adLoaded (adEmpty while a test sets no_fill); play reports adShown, adEnded (videos)
 // and adClosed, each on a later frame. The SDK's enums (SAEnums.cs, kept in src/) compile here.
 using System;
 using System.Collections.Generic;
@@ -9,6 +9,8 @@ namespace tv.superawesome.sdk.publisher
 {
     public static class AwesomeAds
     {
+        public static bool no_fill;
+
         public static void init(bool loggingEnabled)
         {
         }
@@ -38,6 +40,7 @@ namespace tv.superawesome.sdk.publisher
 
         public void Load(int _id)
         {
+            if (AwesomeAds.no_fill) { Engine.Later(() => Report(_id, SAEvent.adEmpty)); return; }
             Engine.Later(() => { available.Add(_id); Report(_id, SAEvent.adLoaded); });
         }
 

@@ -4,8 +4,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using CalneNor;
+using ChartboostSDK;
+using KidozSDK;
 using UnityEngine;
 using Xunit;
+using tv.superawesome.sdk.publisher;
 using static ServicesTests;
 
 // Refusals, ordering and error paths of the services and the shop.
@@ -32,6 +35,23 @@ public class ServicesRulesTests
         // the shown Chartboost slot was emptied and loads again
         RunUntil(() => Engine.logs.Count(l => l == "Chartboost loading interstitial: movie theater") == cb_loads + 1);
         Assert.DoesNotContain(Engine.logs, l => l.StartsWith("CalneNorWrapper | On") && l.Contains("Opened"));
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(3)]
+    [InlineData(4)]
+    public void AnAdThatFailsToLoadIsLoadedAgain(int _network)
+    {
+        Engine.Reset();
+        Chartboost.no_fill = AwesomeAds.no_fill = Kidoz.no_fill = true;
+        Services(Only(_network));
+        RunUntil(() => AppConfig.state == AppConfig.STATE_VALID);
+        Engine.Run(10);
+        bool loaded = AdServices.CanShowAd("between_scenes") || AdServices.CanShowAd("movie_theater");
+        Chartboost.no_fill = AwesomeAds.no_fill = Kidoz.no_fill = false;
+        Assert.False(loaded);
+        RunUntil(() => AdServices.CanShowAd("between_scenes") && AdServices.CanShowAd("movie_theater"));
     }
 
     [Fact]

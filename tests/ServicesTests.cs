@@ -32,7 +32,7 @@ public class ServicesTests
         return new Uri(path).AbsoluteUri;
     }
 
-    static string Only(int _network) => Config(d => d.ad_networks.ForEach(n => n.settings.enabled = n.ad_network_id == _network));
+    internal static string Only(int _network) => Config(d => d.ad_networks.ForEach(n => n.settings.enabled = n.ad_network_id == _network));
 
     internal static AdServices Services(string _config_url = null, string _collect_url = DEAD_COLLECT)
     {
@@ -155,7 +155,7 @@ public class ServicesTests
         Engine.Run(60);
         Assert.InRange(AdServices.forced_ads_timeout, 170f, 179.5f);
         Assert.Equal("Foreced Ads Timeout: " + AdServices.forced_ads_timeout.ToString(".##"), suite.forced_ads_timeout.text);
-        Assert.Equal("Foreced Ads Timeout: " + AdServices.forced_location_branch_end_timeout.ToString(".##"), suite.forced_location_branch_end_timeout.text);
+        Assert.Equal("Forced Location Branch End Timeout: " + AdServices.forced_location_branch_end_timeout.ToString(".##"), suite.forced_location_branch_end_timeout.text);
 
         Engine.Press(scene1.gameObject, "OpenScene2");
         Engine.Step();

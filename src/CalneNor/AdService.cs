@@ -92,6 +92,15 @@ namespace CalneNor
             AdServices.OnAdLoaded(this, _key, _type);
         }
 
+        /// <summary>
+        /// Empties this network's loading ads of _type after a failed load, only those of _key
+        /// when one is given, so they load again.
+        /// </summary>
+        protected void SetAdFailed(string _key, string _type)
+        {
+            AdServices.OnAdLoaded(this, _key, _type, AdData.STATE_EMPTY);
+        }
+
         protected void AdStarted()
         {
             AdServices.OnAdStarted(this);

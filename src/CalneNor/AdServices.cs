@@ -217,16 +217,17 @@ namespace CalneNor
             }
         }
 
-        // Networks made by an earlier start report to nothing here.
-        internal static void OnAdLoaded(AdService _service, string _key, string _type)
+        // Networks made by an earlier start report to nothing here. A failed load empties only
+        // ads still loading.
+        internal static void OnAdLoaded(AdService _service, string _key, string _type, int _state = AdData.STATE_LOADED)
         {
             foreach (List<AdData> ads in locations.Values)
             {
                 foreach (AdData ad in ads)
                 {
-                    if (ad.service == _service && ad.type == _type && (_key == null || ad.key == _key))
+                    if (ad.service == _service && ad.type == _type && (_key == null || ad.key == _key) && (_state == AdData.STATE_LOADED || ad.state == AdData.STATE_LOADING))
                     {
-                        ad.state = AdData.STATE_LOADED;
+                        ad.state = _state;
                     }
                 }
             }

@@ -129,6 +129,7 @@ namespace CalneNor {
 
 		public void DidFailToLoadInterstitial(CBLocation _cb_location, CBImpressionError _error) {
 			Debug.Log("Chartboost failed to load interstitial: " + _cb_location.ToString() + ", " + _error.ToString());
+			SetAdFailed(_cb_location.ToString(), "interstitial");
 		}
 
 		public bool ShouldDisplayRewardedVideo(CBLocation _cb_location) {
@@ -168,6 +169,7 @@ namespace CalneNor {
 
 		public void DidFailToLoadVideo(CBLocation _cb_location, CBImpressionError _error) {
 			Debug.Log("Chartboost failed to load rewarded video: " + _cb_location.ToString() + ", " + _error.ToString());
+			SetAdFailed(_cb_location.ToString(), "video");
 		}
 		
 		public void WillDisplayVideo(CBLocation _cb_location) {

@@ -26,6 +26,8 @@ namespace CalneNor {
 		}
 
 		public override void Init() {
+			Kidoz.init(dev_id, token);
+
 			// interstitial
 			Kidoz.interstitialOpen += InterstitialOpened;
 			Kidoz.interstitialClose += InterstitialClosed;
@@ -98,11 +100,11 @@ namespace CalneNor {
 		}
 
 		private void InterstitialFailedToLoad(string _value) {
-			
+			SetAdFailed(null, "interstitial");
 		}
 
 		private void InterstitialNoFill(string _value) {
-			
+			SetAdFailed(null, "interstitial");
 		}
 
 		private void RewardedVideoCompleted(string _value) {
@@ -132,11 +134,11 @@ namespace CalneNor {
 		}
 
 		private void RewardedVideoFailedToLoad(string _value) {
-			
+			SetAdFailed(null, "video");
 		}
 
 		private void RewardedVideoNoFill(string _value) {
-			
+			SetAdFailed(null, "video");
 		}
 
 		public override void Update() {}

@@ -152,9 +152,11 @@ namespace CalneNor {
 					break;
 				
 				case SAEvent.adEmpty:
+					SetAdFailed(interstitial_key, "interstitial");
 					break;
 				
 				case SAEvent.adFailedToLoad:
+					SetAdFailed(interstitial_key, "interstitial");
 					break;
 				
 				case SAEvent.adAlreadyLoaded: 
@@ -195,9 +197,11 @@ namespace CalneNor {
 					break;
 				
 				case SAEvent.adEmpty:
+					SetAdFailed(rewarded_video_key, "video");
 					break;
 				
 				case SAEvent.adFailedToLoad: 
+					SetAdFailed(rewarded_video_key, "video");
 					break;
 				
 				case SAEvent.adAlreadyLoaded:
