@@ -200,7 +200,11 @@ public class CameraMovement : MonoBehaviour {
 
 					}
 
-					if (Input.GetTouch (touch_index).phase == TouchPhase.Ended) {
+					if (Input.GetTouch (touch_index).phase == TouchPhase.Stationary) {
+						camera_scroll_x = 0;
+					}
+
+					if (Input.GetTouch (touch_index).phase == TouchPhase.Ended || Input.GetTouch (touch_index).phase == TouchPhase.Canceled) {
 						scrolling = false;
 						touch_index = -1;
 					}
@@ -228,12 +232,10 @@ public class CameraMovement : MonoBehaviour {
 
 
 
-				if (scrolling) {
-					if(camera_scroll_x != 0)
-						moving = true;
-					else
-						moving = false;
-				}
+				if(camera_scroll_x != 0)
+					moving = true;
+				else
+					moving = false;
 
 				this_transform.Translate (-camera_scroll_x, 0, 0);
 

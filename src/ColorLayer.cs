@@ -91,12 +91,12 @@ public class ColorLayer : MonoBehaviour
                 var nx = cx - y;
                 var py = cy + x1;
                 var ny = cy - x1;
-                // Indices are row-major from the bottom row, width tex_width; out-of-range ones
-                // are dropped by ColorPixel.
-                ColorPixel(py * tex_width + px, col);
-                ColorPixel(py * tex_width + nx, col);
-                ColorPixel(ny * tex_width + px, col);
-                ColorPixel(ny * tex_width + nx, col);
+                // Indices are row-major from the bottom row, width tex_width; columns off the
+                // sides are skipped here, rows off the top or bottom are dropped by ColorPixel.
+                if (px < tex_width) ColorPixel(py * tex_width + px, col);
+                if (nx >= 0) ColorPixel(py * tex_width + nx, col);
+                if (px < tex_width) ColorPixel(ny * tex_width + px, col);
+                if (nx >= 0) ColorPixel(ny * tex_width + nx, col);
 
             }
         }

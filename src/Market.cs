@@ -174,6 +174,8 @@ public class Market : MonoBehaviour
       rez_icon.GetComponent<SpriteRenderer>().sprite = resources[res_num].GetComponent<SpriteRenderer>().sprite;//icon near the text
 
       num_on_scales = 0;
+      // Only what the new challenge asks for counts from now on.
+      objects_on_scales = all_objects_on_scales.FindAll(o => o.GetRenderer().sprite == resources[res_num].GetComponent<SpriteRenderer>().sprite);
       
       quest_count++;
     }
@@ -353,8 +355,8 @@ public class Market : MonoBehaviour
 
         if(num_on_scales >= collect_num)
         {
-          // A gift appears after the count has held for a second, and never while one is already
-          // out.
+          // A gift appears after the count has held for a second without a break, and never while
+          // one is already out.
           if(spawned_gift == null)
           {
             gift_timer += Time.deltaTime;
@@ -365,6 +367,8 @@ public class Market : MonoBehaviour
             }
           }
         }
+        else
+          gift_timer = 0;
         
         if(spawned_gift != null)
         {

@@ -41,6 +41,7 @@ public class PushObjects : MonoBehaviour
         if (collider_control != null)
         {
             col_transform = obj.transform;
+            collisions.Add(col);
         }
 
         // The Contains check stops a character with several colliders from being added twice.
@@ -60,11 +61,12 @@ public class PushObjects : MonoBehaviour
         if(collider_control != null)
         {
             col_transform = obj.transform;
+            collisions.Remove(col);
         }
         
         // Non-character colliders give a null transform here, which is never in the list, so they
-        // are ignored.
-        if (col_transforms.Contains(col_transform))
+        // are ignored; a character leaves once none of its colliders is inside.
+        if (col_transforms.Contains(col_transform) && !collisions.Exists(c => c.gameObject == obj))
         {
             col_transforms.Remove(col_transform);
             controls.Remove(collider_control);

@@ -246,7 +246,8 @@ public class TouchController : MonoBehaviour {
 					objPosition.z = Camera.main.transform.position.z;
 					Ray ray = new Ray(objPosition, new Vector3(0, 0, 10));
 					RaycastHit2D[] hits = Physics2D.GetRayIntersectionAll(ray);
-					for (int j = 0; j < hits.Length; j++) {
+					bool claimed = false;
+					for (int j = 0; j < hits.Length && !claimed; j++) {
 						if (hits[j].collider != null) {
 							int index = click_objects_colliders.IndexOf (hits [j].collider);
 							// While touch is blocked, only click objects whose parent is named
@@ -259,17 +260,18 @@ public class TouchController : MonoBehaviour {
 								continue;
 							}
 							// A click object that takes the touch and blocks click-through ends
-							// handling, so nothing under it reacts.
+							// this touch's handling, so nothing under it reacts.
 							if (index != -1 && click_objects [index].StartTouch (i) && click_objects [index].prevent_click_trought) {
-								return;
+								claimed = true;
+								continue;
 							}
 							index = characters.IndexOf (hits [j].collider);
 							if (index != -1 && characters_controls [index].StartTouch (i)) {
-								return;
+								claimed = true;
 							}
 						}
 					}
-					if (!can_touch) {
+					if (!can_touch || claimed) {
 						continue;
 					}
 					// The camera scrolls only if the background was hit and no object above

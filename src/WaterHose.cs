@@ -64,8 +64,8 @@ public class WaterHose : MonoBehaviour
 
         for (int i = 0; i < numPoints; i++)
         {
-            // t runs from 0 to 0.99, so the last point falls just short of end_point.
-            float t = (float)i / (float)numPoints;
+            // t runs from 0 to 1, so the last point is end_point.
+            float t = (float)i / (float)(numPoints - 1);
             positions[i] = CalculatePoint(t, start_point, curve_point1, curve_point2, end_point);
         }
         lineRenderer.SetPositions(positions);

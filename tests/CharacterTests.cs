@@ -218,7 +218,11 @@ public class CharacterTests {
 		platform.transform.position = At (0, GROUND);
 		platform.AddComponent<BoxCollider2D> ().isTrigger = true;
 		platform.AddComponent<PushObjects> ().this_transform = platform.transform;
+		BoxCollider2D tail = cow.gameObject.AddComponent<BoxCollider2D> ();
 		Engine.Run (2);
+		// One of the cow's colliders leaves the platform; the other still rests on it.
+		tail.offset = new Vector2 (0, 5);
+		Engine.Step ();
 		for (int i = 0; i < 20; i++) {
 			platform.transform.position += At (0.1f, 0);
 			Engine.Step ();

@@ -265,7 +265,7 @@ public class DropTargetTests {
 		market.resources = new[] { Prefab ("Corn"), Prefab ("Egg"), Prefab ("Tomato"), Prefab ("Potato") };
 		market.resources [1].GetComponent<CharacterControl> ().stackable = true;
 		market.rewards = new[] { Prefab ("Reward", type.HAT) };
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < 3; i++)
 			Object.Instantiate (market.resources [1], At (-5 - i * 2, GROUND), Quaternion.identity).name = "Egg";
 		TestScene.Character ("Chick", 6, GROUND);
 		Engine.Run (2);
@@ -280,10 +280,12 @@ public class DropTargetTests {
 		TestScene.Drag (At (-7, GROUND), At (1, -2.2f));
 		Engine.Step ();
 		Assert.Equal ("0", market.text.text);
+		// A third egg is one more than asked for: it stays, and does not count for the next challenge.
+		TestScene.Drag (At (-9, GROUND), At (-1, -2.2f));
 
 		Engine.Run (70);
 		Assert.Equal (1, TestScene.Count ("Gift(Clone)"));
-		Assert.Equal (0, TestScene.Count ("Egg"));
+		Assert.Equal (1, TestScene.Count ("Egg"));
 		Assert.Equal (2, TestScene.Count ("smoke_explode(Clone)"));
 		Assert.Equal ("2", market.text.text);
 		TestScene.Tap (At (6, 2));

@@ -86,6 +86,17 @@ public class EngineJobsTests {
 		Assert.Equal (x2, cam.transform.position.x);
 		Assert.True (x2 > x1 + 1);
 
+		// A finger held still after a drag holds the farm still.
+		Engine.TouchBegin (640, 360);
+		Engine.Step ();
+		Engine.TouchMove (600, 360);
+		Engine.Step ();
+		float x3 = cam.transform.position.x;
+		Engine.Run (10);
+		Assert.Equal (x3, cam.transform.position.x);
+		Engine.TouchEnd ();
+		Engine.Step ();
+
 		// A long drag stops at the farm's left edge (-90), and the layer rests at its start.
 		Engine.TouchBegin (640, 360);
 		Engine.Step ();
@@ -283,9 +294,9 @@ public class EngineJobsTests {
 		truck.transform.position = new Vector3 (0, 3, 0);
 		var texture = (truck.AddComponent<SpriteRenderer> ().sprite = Engine.BlankSprite (4, 4)).texture;
 		var pixels = texture.GetPixels32 ();
-		// The truck's shape is its left half; the right half is transparent.
+		// The truck's shape is its left half and a strip at its right edge; the rest is transparent.
 		for (int i = 0; i < pixels.Length; i++) {
-			pixels [i] = i % 400 < 200 ? new Color32 (1, 1, 1, 255) : new Color32 (0, 0, 0, 0);
+			pixels [i] = i % 400 < 200 || i % 400 >= 390 ? new Color32 (1, 1, 1, 255) : new Color32 (0, 0, 0, 0);
 		}
 		texture.SetPixels32 (pixels);
 		var white = new Color32 (255, 255, 255, 255);
@@ -310,6 +321,20 @@ public class EngineJobsTests {
 		Assert.Equal ((Color)factory.color_blue, texture.GetPixel (10, 150));
 		Assert.Equal (0, texture.GetPixel (250, 150).a);
 		Assert.Equal ((Color)white, texture.GetPixel (150, 350));
+
+		// A disc at pixel (30, 150) is cut at the left edge and paints nothing at the right.
+		nozzle.transform.position = new Vector3 (-1.84f, 1.8f, 0);
+		Engine.Run (2);
+		Assert.Equal ((Color)factory.color_blue, texture.GetPixel (0, 150));
+		Assert.Equal ((Color)white, texture.GetPixel (399, 150));
+	}
+
+	[Fact]
+	public void AnInvertedMaskImageDrawsOutsideTheMaskAndLeavesItsMaterialAsItWas () {
+		Engine.Reset ();
+		var image = new GameObject ("Hole").AddComponent<InvertedMaskImage> ();
+		Assert.Equal ((int)UnityEngine.Rendering.CompareFunction.NotEqual, image.materialForRendering.GetInt ("_StencilComp"));
+		Assert.Equal (0, image.material.GetInt ("_StencilComp"));
 	}
 
 	[Fact]
