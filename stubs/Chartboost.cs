@@ -1,6 +1,6 @@
 // Stand-in for the Chartboost SDK (ChartboostSDK): no ads are fetched. A cache reports the
-// location cached (or, while a test sets no_fill, that no ad was found), and a show reports display, completion (videos) and dismissal, each on a
-// later frame.
+// location cached (or, while a test sets no_fill, that no ad was found), and a show reports
+// display, completion (videos) and dismissal, each on a later frame.
 using System;
 using UnityEngine;
 
