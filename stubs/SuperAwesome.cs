@@ -1,6 +1,7 @@
 // Stand-in for the AwesomeAds SDK (tv.superawesome.sdk.publisher): no ads are fetched. A load
 // makes the placement available and reports adLoaded (adEmpty while a test sets no_fill); play
-// reports adShown, adEnded (videos) and adClosed, each on a later frame. The SDK's enums (SAEnums.cs, kept in src/) compile here.
+// reports adShown, adEnded (videos) and adClosed, each on a later frame. The SDK's enums
+// (SAEnums.cs, kept in src/) compile here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
