@@ -151,7 +151,7 @@ public class CharacterControl : MonoBehaviour {
 			Drop ();
 			return;
 		}
-		Vector3 target = Camera.main.ScreenToWorldPoint ((Vector3)touch.Value.position);
+		Vector3 target = Camera.main.ScreenToWorldPoint (touch.Value.position);
 		target.z = transform.position.z;
 		transform.position = Vector3.Lerp (transform.position, target, Config.CHARACTER_DRAG_SPEED_RATE * Time.deltaTime);
 		if (touch.Value.phase == TouchPhase.Moved) {
@@ -313,7 +313,7 @@ public class CharacterControl : MonoBehaviour {
 
 	void Freeze () {
 		Vector3 pos = new Vector3 (transform.position.x, transform.position.y, freezed_resource.transform.position.z);
-		GameObject frozen = (GameObject)Instantiate (freezed_resource, pos, freezed_resource.transform.rotation);
+		GameObject frozen = Instantiate (freezed_resource, pos, freezed_resource.transform.rotation);
 		frozen.name = freezed_resource.name;
 		CharacterControl frozen_control = frozen.GetComponent<CharacterControl> ();
 		CharacterControl point = holder;

@@ -40,12 +40,12 @@ public class CrowAppear : MonoBehaviour
         if (click_object.state == ClickObject.STATE_TOUCH)
         {
             Vector3 ini_pos = new Vector3(transform.position.x, transform.position.y, crow_character.transform.position.z);
-            GameObject new_ch = (GameObject)Instantiate(crow_character, ini_pos, crow_character.transform.rotation);
+            GameObject new_ch = Instantiate(crow_character, ini_pos, crow_character.transform.rotation);
             new_ch.name = crow_character.name;
             CharacterControl char_control = new_ch.GetComponent("CharacterControl") as CharacterControl;
             char_control.SetToSave();
 
-            GameObject healing_smoke = (GameObject)Instantiate(effects_list.smoke_explode, ini_pos, effects_list.smoke_explode.transform.rotation);
+            Instantiate(effects_list.smoke_explode, ini_pos, effects_list.smoke_explode.transform.rotation);
             effects_list.sound_manager.PlaySound(effects_list.sound_manager.magic_explotion);
 
             touch_controller.AddTouchObject(null);

@@ -33,7 +33,7 @@ public class GrowPoint : MonoBehaviour
         if (state == STATE_READY)
         {
             grow_pos = new Vector3(this_transform.position.x, this_transform.position.y, _fruit.transform.position.z);
-            fruit = Instantiate(_fruit, grow_pos, _fruit.transform.rotation) as GameObject;
+            fruit = Instantiate(_fruit, grow_pos, _fruit.transform.rotation);
             fruit.name = _fruit.name;
             fruit_transform = fruit.transform;
             fruit_control = fruit.GetComponent<CharacterControl>();

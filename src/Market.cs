@@ -194,7 +194,7 @@ public class Market : MonoBehaviour
     {
         GameObject res = rewards[Random.Range(0,rewards.Length)];
 
-        GameObject _object = (GameObject)Instantiate(res, _pos, res.transform.rotation);
+        GameObject _object = Instantiate(res, _pos, res.transform.rotation);
         _object.GetComponent<CharacterControl>().SetToSave();
 
         _object.name = res.name;
@@ -297,9 +297,9 @@ public class Market : MonoBehaviour
 
     void Success()
     {
-      spawned_gift = (GameObject)Instantiate(gift, gift.transform.position, gift.transform.rotation);
-      GameObject _confetti = (GameObject)Instantiate(confetti, confetti.transform.position, confetti.transform.rotation);
-      GameObject _sparkles = (GameObject)Instantiate(sparkles, spawned_gift.transform.position, spawned_gift.transform.rotation);
+      spawned_gift = Instantiate(gift, gift.transform.position, gift.transform.rotation);
+      Instantiate(confetti, confetti.transform.position, confetti.transform.rotation);
+      Instantiate(sparkles, spawned_gift.transform.position, spawned_gift.transform.rotation);
 
       touch_controller.AddClickObject();
 
@@ -377,7 +377,7 @@ public class Market : MonoBehaviour
             {
                 effects_list.sound_manager.PlaySound(effects_list.sound_manager.gift_open, 1);
                 SpawnResource(new Vector3(spawned_gift.transform.position.x, spawned_gift.transform.position.y, -5f));
-                GameObject _gifttransition = (GameObject)Instantiate(effects_list.smoke_explode, spawned_gift.transform.position, effects_list.smoke_explode.transform.rotation);
+                Instantiate(effects_list.smoke_explode, spawned_gift.transform.position, effects_list.smoke_explode.transform.rotation);
                 Destroy(spawned_gift);
                 spawned_gift = null;
             }

@@ -47,7 +47,7 @@ public class MilkFactory : MonoBehaviour
         sound_manager.PlaySound(sound_manager.magic_explotion, 1f);
         if (spawn_resource != null)
         {
-            var new_character = Instantiate(spawn_resource, spawn_point.transform.position, spawn_point.transform.rotation) as GameObject;
+            var new_character = Instantiate(spawn_resource, spawn_point.transform.position, spawn_point.transform.rotation);
             // Instantiate appends "(Clone)" to the name, so the prefab name is restored here.
             new_character.name = spawn_resource.name;
             CharacterControl ch_control = new_character.GetComponent<CharacterControl>();

@@ -62,7 +62,7 @@ public class MoleAppearZone : MonoBehaviour
                 // revealing the character.
                 if (mole_holes[i].PlayingAnimation("Mole_Hole"))
                 {
-                    var particle_effect = Instantiate(effects_list.mole_hole_explode, mole_holes[i].transform.position, effects_list.mole_hole_explode.transform.rotation);
+                    Instantiate(effects_list.mole_hole_explode, mole_holes[i].transform.position, effects_list.mole_hole_explode.transform.rotation);
 
                     RemoveHole(i);
                     break;
@@ -73,14 +73,14 @@ public class MoleAppearZone : MonoBehaviour
                     {
                         // The character appears 2 units above the hole, on its own prefab depth.
                         var spawn_pos = new Vector3(mole_holes[i].transform.position.x, mole_holes[i].transform.position.y + 2f, mole_character.transform.position.z);
-                        var new_character = Instantiate(mole_character, spawn_pos, mole_character.transform.rotation) as GameObject;
+                        var new_character = Instantiate(mole_character, spawn_pos, mole_character.transform.rotation);
                         new_character.name = mole_character.name;
 
                         CharacterControl ch_control = new_character.GetComponent<CharacterControl>();
 
                         ch_control.SetToSave();
 
-                        var particle_effect = Instantiate(effects_list.smoke_explode, spawn_pos, effects_list.smoke_explode.transform.rotation);
+                        Instantiate(effects_list.smoke_explode, spawn_pos, effects_list.smoke_explode.transform.rotation);
                         effects_list.sound_manager.PlaySound(effects_list.sound_manager.magic_explotion, 1f);
 
                         touch_controller.AddTouchObject();
@@ -115,7 +115,7 @@ public class MoleAppearZone : MonoBehaviour
             // Picks x uniformly across the sprite width, centred on this object.
             var x = transform.position.x - zone_width / 2f + zone_width * Random.value;
             var spawn_pos = new Vector3(x, transform.position.y, mole_animated.transform.position.z);
-            var new_mole = Instantiate(mole_animated, spawn_pos, mole_animated.transform.rotation) as GameObject;
+            var new_mole = Instantiate(mole_animated, spawn_pos, mole_animated.transform.rotation);
 
             var mole_click = new_mole.GetComponent<ClickObject>();
             mole_holes.Add(mole_click);

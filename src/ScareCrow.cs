@@ -53,7 +53,7 @@ public class ScareCrow : MonoBehaviour
         	    // The offset is a quarter of the distance from the left eye centre, clamped to
         	    // 0.08; e.g. a target 2 units right gives 0.5, clamped to 0.08.
         	    Vector2 dist = (pos - off_centre_left) * movement_factor;
-        	    Vector2 dist_cl = (Vector2)Vector3.ClampMagnitude(dist, max_movement);
+        	    Vector2 dist_cl = Vector3.ClampMagnitude(dist, max_movement);
 
 
 

@@ -49,7 +49,7 @@ public class SewingMashine : MonoBehaviour
                 // an empty list would fail here.
                 spawn_resource = clothes_list[Random.Range(0, clothes_list.Length)]; // random clothes.
             }
-            var new_character = Instantiate(spawn_resource, spawn_point.transform.position, spawn_point.transform.rotation) as GameObject;
+            var new_character = Instantiate(spawn_resource, spawn_point.transform.position, spawn_point.transform.rotation);
             new_character.name = spawn_resource.name;
             CharacterControl ch_control = new_character.GetComponent<CharacterControl>();
             ch_control.SetToSave();

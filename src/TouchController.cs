@@ -118,7 +118,7 @@ public class TouchController : MonoBehaviour {
 		if (object_prefab == null) {
 			return;
 		}
-		GameObject new_object = (GameObject)Instantiate(object_prefab, new Vector3 (_pos.x, _pos.y, object_prefab.transform.position.z), object_prefab.transform.rotation);
+		GameObject new_object = Instantiate(object_prefab, new Vector3 (_pos.x, _pos.y, object_prefab.transform.position.z), object_prefab.transform.rotation);
 		// The clone keeps the prefab name so it can be resaved and reloaded under the same key.
 		new_object.name = object_prefab.name;
 		CharacterControl character_control = new_object.GetComponent<CharacterControl> ();
@@ -242,7 +242,7 @@ public class TouchController : MonoBehaviour {
 		if (Input.touchCount > 0) {
 			for (int i = 0; i < Input.touchCount; i++) {
 				if (Input.GetTouch (i).phase == TouchPhase.Began) {
-					Vector3 objPosition = Camera.main.ScreenToWorldPoint ((Vector3)(Input.GetTouch (i).position));
+					Vector3 objPosition = Camera.main.ScreenToWorldPoint (Input.GetTouch (i).position);
 					objPosition.z = Camera.main.transform.position.z;
 					Ray ray = new Ray(objPosition, new Vector3(0, 0, 10));
 					RaycastHit2D[] hits = Physics2D.GetRayIntersectionAll(ray);

@@ -65,7 +65,7 @@ public class WaterHose : MonoBehaviour
         for (int i = 0; i < numPoints; i++)
         {
             // t runs from 0 to 1, so the last point is end_point.
-            float t = (float)i / (float)(numPoints - 1);
+            float t = (float)i / (numPoints - 1);
             positions[i] = CalculatePoint(t, start_point, curve_point1, curve_point2, end_point);
         }
         lineRenderer.SetPositions(positions);

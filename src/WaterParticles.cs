@@ -39,6 +39,6 @@ public class WaterParticles : MonoBehaviour {
   }
 
   void AddSplashEffect(Vector3 _position) {
-    GameObject new_col = Instantiate(particle_col_effect, _position, particle_col_effect.transform.rotation);
+    Instantiate(particle_col_effect, _position, particle_col_effect.transform.rotation);
   }
 }

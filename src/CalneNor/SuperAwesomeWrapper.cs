@@ -104,9 +104,7 @@ namespace CalneNor {
 			int[] placement_ids = parseStringArrToIntArr(keys);
 
 			// pick a random one for LOAD
-			int selected_key = placement_ids[Random.Range(0, placement_ids.Length)];
-
-			return selected_key;
+			return placement_ids[Random.Range(0, placement_ids.Length)];
 		}
 
 		/// <summary>
