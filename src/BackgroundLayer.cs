@@ -51,11 +51,11 @@ public class BackgroundLayer : MonoBehaviour
             return;
         }
 
-        x_camera = main_camera.GetCameraXPos() - -90;
+        x_camera = main_camera.GetCameraXPos() - Config.BOUNDS_LEFT;
         // The layer follows the camera at 1 - (layer_width - half camera width) / map_width of its
         // speed, and sits at -90 when the camera does. With width 200, camera width 40 and camera
         // at 74: -90 + 164 - 180 * 164 / 328 = -16.
-        layer_x = -90 + x_camera - (layer_width - main_camera.GetCameraWidth() / 2) * x_camera / map_width;
+        layer_x = Config.BOUNDS_LEFT + x_camera - (layer_width - main_camera.GetCameraWidth() / 2) * x_camera / map_width;
         this_transform.position = new Vector3(layer_x, this_transform.position.y, this_transform.position.z);
     }
 }

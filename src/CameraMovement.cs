@@ -71,7 +71,7 @@ public class CameraMovement : MonoBehaviour {
 
 		no_move_timer = 0;
 
-		if (x_pos > 238 || x_pos < -90) {
+		if (x_pos > Config.BOUNDS_RIGHT || x_pos < Config.BOUNDS_LEFT) {
 			return;
 		}
 
@@ -114,8 +114,8 @@ public class CameraMovement : MonoBehaviour {
 			move_x = Mathf.Abs (move_x) * -1;
 		}
 
-		float left_margin = -90;
-		float right_margin = Mathf.Abs (328);
+		float left_margin = Config.BOUNDS_LEFT;
+		float right_margin = 328;
 
 		float left_bound = camera_transform.position.x - camera_width / 2;
 		float next_left_bound = left_bound + move_x;
@@ -176,8 +176,8 @@ public class CameraMovement : MonoBehaviour {
 
 	public void Update () {
 
-		float left_margin = -90;
-		float right_margin = Mathf.Abs (328);
+		float left_margin = Config.BOUNDS_LEFT;
+		float right_margin = 328;
 
 		float left_bound = camera_transform.position.x - camera_width / 2;
 

@@ -74,7 +74,7 @@ public class CarBody : MonoBehaviour {
 		for (i = 0; i < objects_on_body.Count; i++) {
 			// Only objects still in state 3 stay counted; i-- keeps the index correct after a
 			// removal.
-			if (objects_on_body [i].state != 3) {
+			if (objects_on_body [i].state != CharacterControl.STATE_RESTING) {
 				objects_on_body.RemoveAt (i);
 				i--;
 			}

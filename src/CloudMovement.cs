@@ -32,7 +32,7 @@ public class CloudMovement : MonoBehaviour
 		else
 		{
 			// Without own_speed, every cloud drifts right at 0.2 units per second.
-			moving_speed = 0.2f;
+			moving_speed = Config.CLOUD_SPEED;
 		}
 		this_transform = transform;
 		parent_transform = transform.parent;

@@ -25,13 +25,13 @@ public class CrowAppear : MonoBehaviour
     {
         transform.Translate(-crow_fly_speed * Time.deltaTime, 0, 0);
         // Wraps between x -90 and 238; the crow flies left at 2 units per second.
-        if (transform.position.x < -90)
+        if (transform.position.x < Config.BOUNDS_LEFT)
         {
-            transform.position = new Vector3(238, transform.position.y, transform.position.z);
+            transform.position = new Vector3(Config.BOUNDS_RIGHT, transform.position.y, transform.position.z);
         }
-        else if (transform.position.x > 238)
+        else if (transform.position.x > Config.BOUNDS_RIGHT)
         {
-            transform.position = new Vector3(-90, transform.position.y, transform.position.z);
+            transform.position = new Vector3(Config.BOUNDS_LEFT, transform.position.y, transform.position.z);
         }
 
 

@@ -15,7 +15,7 @@ public class Freeza : MonoBehaviour {
     {
         // Freezes only when the doors are in state 0 and the given character is the one at
         // down_point.
-        if (down_doors.state == 0 && down_point.GetCharacterObject() == _object)
+        if (down_doors.state == FreezaDoors.STATE_CLOSED && down_point.GetCharacterObject() == _object)
         {
             Freeze();
             return true;
@@ -36,7 +36,7 @@ public class Freeza : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        if (down_point.GetCharacterObject() != null && down_doors.state == 1)
+        if (down_point.GetCharacterObject() != null && down_doors.state == FreezaDoors.STATE_OPEN)
         {
             // Doors opened by other means stay open.
             if (down_doors.IfAutoOpened())

@@ -28,7 +28,7 @@ public class FreezaDoors : MonoBehaviour {
 		if (entered_object == null) {
 			return;
 		}
-		if (entered_object.state != 4) {
+		if (entered_object.state != CharacterControl.STATE_DRAGGING) {
 			return;
 		}
 		if (entered_object.type != CharacterControl.object_type.SNAP_POINT && entered_object.stackable && entered_object.GetResourceLayTime () >=0) {
@@ -95,7 +95,7 @@ public class FreezaDoors : MonoBehaviour {
 		default:
 			break;
 		}
-		if (clicked.state == 2) {
+		if (clicked.state == ClickObject.STATE_CLICKED) {
 			if (state == STATE_OPEN) {
 				CloseDoors ();
 			}
@@ -105,7 +105,7 @@ public class FreezaDoors : MonoBehaviour {
 				auto_opened = false;
 				OpenDoors ();
 			}
-			clicked.state = 0;
+			clicked.state = ClickObject.STATE_ENABLED;
 		}
 	}
 }

@@ -50,7 +50,7 @@ public class GrowPoint : MonoBehaviour
         {
             case STATE_EMPTY:
                 timer += Time.deltaTime;
-                if (timer >= 3f)
+                if (timer >= Config.FRUIT_GROW_TIME)
                 {
                     state = STATE_READY;
                 }

@@ -56,7 +56,7 @@ public class MoleAppearZone : MonoBehaviour
                 mole_holes.RemoveAt(i);
                 break;
             }
-            if (mole_holes[i].state == 1)
+            if (mole_holes[i].state == ClickObject.STATE_TOUCH)
             {
                 // A clicked hole still playing "Mole_Hole" bursts into particles instead of
                 // revealing the character.

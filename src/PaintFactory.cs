@@ -94,17 +94,17 @@ public class PaintFactory : MonoBehaviour
         }
 
         // If several buttons are pressed in one frame, the last one in this list wins.
-        if (button_red.state == 1)
+        if (button_red.state == ClickObject.STATE_TOUCH)
             SetColor(color_red);
-        if (button_yellow.state == 1)
+        if (button_yellow.state == ClickObject.STATE_TOUCH)
             SetColor(color_yellow);
-        if (button_blue.state == 1)
+        if (button_blue.state == ClickObject.STATE_TOUCH)
             SetColor(color_blue);
-        if (button_green.state == 1)
+        if (button_green.state == ClickObject.STATE_TOUCH)
             SetColor(color_green);
-        if (button_orange.state == 1)
+        if (button_orange.state == ClickObject.STATE_TOUCH)
             SetColor(color_orange);
-        if (button_purple.state == 1)
+        if (button_purple.state == ClickObject.STATE_TOUCH)
             SetColor(color_purple);
     }
 }

@@ -17,7 +17,7 @@ public class PlaySoundOnTouch : MonoBehaviour
     {
         // Loops the sound only while the target is in state 4, stopping it as soon as the state
         // changes.
-        if (target.state == 4)
+        if (target.state == CharacterControl.STATE_DRAGGING)
         {
             // Checking isPlaying keeps the clip from restarting every frame.
             if (!source.isPlaying)

@@ -102,7 +102,7 @@ public class PushObjects : MonoBehaviour
             if(col_transforms[i] != null && controls[i] != null)
             {
                 if (controls[i] != null)
-                    if(controls[i].state == 3)
+                    if(controls[i].state == CharacterControl.STATE_RESTING)
                         if(controls[i].type != CharacterControl.object_type.FUEL)
                             if(controls[i].type != CharacterControl.object_type.WATER)
                                 if(controls[i].type != CharacterControl.object_type.CUTTING)

@@ -30,7 +30,7 @@ public class RainbowUnicornAppear : MonoBehaviour
         {
             // Runs once, on the first frame the sun's state is 1; later clicks are ignored through
             // sun_clicked.
-            if (sun_object.state == 1)
+            if (sun_object.state == ClickObject.STATE_TOUCH)
             {
                 animator.SetTrigger("play");
                 if (!unicorn_founded)

@@ -97,9 +97,9 @@ public class ShadowController : MonoBehaviour
 		
 		if (rend.enabled == true)
 		{
-			if (master_controller.state != 3 && 
-				master_controller.state != 4 &&
-				master_controller.state != 5)
+			if (master_controller.state != CharacterControl.STATE_RESTING && 
+				master_controller.state != CharacterControl.STATE_DRAGGING &&
+				master_controller.state != CharacterControl.STATE_FALLING)
 			{
 				rend.enabled = false;
 			}
@@ -119,9 +119,9 @@ public class ShadowController : MonoBehaviour
         }
 		else
 		{
-			if (master_controller.state == 3 || 
-				master_controller.state == 4 ||
-				master_controller.state == 5)
+			if (master_controller.state == CharacterControl.STATE_RESTING || 
+				master_controller.state == CharacterControl.STATE_DRAGGING ||
+				master_controller.state == CharacterControl.STATE_FALLING)
 			{
 				rend.enabled = true;
 			}

@@ -40,7 +40,7 @@ public class ThinkingBubble : MonoBehaviour
 
 		// After 4 seconds the bubble_out trigger is set every frame; the object is destroyed only
 		// through OnExit.
-		if (display_time_count > 4)
+		if (display_time_count > Config.THINKING_BUBBLE_DISPLAY_TIME)
 		{
 			if (animator != null)
 			{

@@ -19,7 +19,7 @@ public class ToolHandle : MonoBehaviour
 		Vector3 new_rot = this_transform.eulerAngles;
 		// Tool state 4 swings the handle to touch_rot and any other state holds idle_rot; the
 		// angle is written only when it differs.
-		if (tool.state == 4)
+		if (tool.state == CharacterControl.STATE_DRAGGING)
 		{
 			if (new_rot.z != touch_rot)
 			{

@@ -229,7 +229,7 @@ public class TouchController : MonoBehaviour {
 		// State 4 is tracked as active; the list is rebuilt incrementally so it matches the
 		// current states.
 		for (int ch = 0; ch < characters_controls.Length; ch++) {
-			if (characters_controls [ch].state == 4) {
+			if (characters_controls [ch].state == CharacterControl.STATE_DRAGGING) {
 				if (!active_characters.Contains (characters_controls[ch])) {
 					active_characters.Add (characters_controls [ch]);
 				}	

@@ -57,7 +57,7 @@ public class Tree : MonoBehaviour {
     
     int i = 0;
     for (i=0; i<grow_points.Length; i++) {
-      if (grow_points[i].state == 1) {
+      if (grow_points[i].state == GrowPoint.STATE_READY) {
         AddFruit(grow_points[i]);
         Pulsate();
       }

@@ -45,7 +45,7 @@ public class WaterHose : MonoBehaviour
         end_point = end_object.transform.position;
         // Sag shrinks with distance and stops at 20 units: at 10 units the first control point
         // drops half way to the ground.
-        var water_ground_k = 1f - Vector3.Distance(start_point, end_point) / 20f;
+        var water_ground_k = 1f - Vector3.Distance(start_point, end_point) / Config.MAX_HOSE_DISTANCE;
         if (water_ground_k < 0f) { water_ground_k = 0f; }
         curve_point1 = new Vector3(start_point.x,
                                     start_point.y - (start_point.y - curve_point_y) * water_ground_k,

@@ -115,14 +115,14 @@ namespace CalneNor
             ElmeTo.OnPanelError += OnPanelError;
 
             // State becomes 1 only after every setting and handler below has been applied.
-            state = 1;
+            state = AD_SERVICE_STATE.LOADED;
         }
 
         public override bool LoadAd(AdData _ad)
         {
             // Only ads in state 0 start a load. Any other state returns false without asking the
             // plugin.
-            if (_ad.state != 0)
+            if (_ad.state != AdData.STATE_EMPTY)
             {
                 return false;
             }
@@ -165,21 +165,21 @@ namespace CalneNor
                 _ad.SetEmpty();
                 ElmeTo.ShowInterstitial();
                 // State 2 is set only for full-screen types, never for panels.
-                state = 2;
+                state = AD_SERVICE_STATE.BUSY;
 				return true;
 			}
 			else if (_ad.type == "interstitial_video")
             {
                 _ad.SetEmpty();
                 ElmeTo.ShowInterstitialVideo();
-                state = 2;
+                state = AD_SERVICE_STATE.BUSY;
 				return true;
 			}
 			else if (_ad.type == "video")
             {
                 _ad.SetEmpty();
                 ElmeTo.ShowRewardedVideo();
-                state = 2;
+                state = AD_SERVICE_STATE.BUSY;
 				return true;
 			}
 			else if (_ad.type == "panel")

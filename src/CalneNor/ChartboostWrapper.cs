@@ -57,7 +57,7 @@ namespace CalneNor {
 		public override bool LoadAd(AdData _ad) {
 			// Only an ad in state 0 may start loading; any other state is refused, so a slot is
 			// never cached twice.
-			if(_ad.state != 0) { return false; }
+			if(_ad.state != AdData.STATE_EMPTY) { return false; }
 
 			if(_ad.type == "interstitial") {
 				_ad.SetStartedLoading();

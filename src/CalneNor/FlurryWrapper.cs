@@ -36,7 +36,7 @@ namespace CalneNor
         {
             // Polled on each call. After one pass the state leaves initializing, so the session
             // starts at most once per Init.
-            if (state == STATE_INITIALIZING && AppConfig.state == 1)
+            if (state == STATE_INITIALIZING && AppConfig.state == AppConfig.STATE_VALID)
             {
                 Debug.Log("FlurryWrappr initializing: " + AppConfig.settings.flurry_id);
 

@@ -49,7 +49,7 @@ namespace CalneNor {
 
 		public override bool LoadAd(AdData _ad) {
 			// Only slots in state 0 start loading; others are refused.
-			if(_ad.state != 0) { return false; }
+			if(_ad.state != AdData.STATE_EMPTY) { return false; }
 
 			if(_ad.type == "interstitial") {
 				_ad.SetStartedLoading();

@@ -41,7 +41,7 @@ namespace CalneNor {
 		}
 
 		public override bool LoadAd(AdData _ad) {
-			if(_ad.state != 0) { return false; }
+			if(_ad.state != AdData.STATE_EMPTY) { return false; }
 
 			// The key is parsed before the type check, so a malformed key throws even for an
 			// unsupported type.
