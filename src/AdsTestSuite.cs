@@ -19,14 +19,14 @@ public class AdsTestSuite : MonoBehaviour
         // index into that array.
         locations.ClearOptions();
 
-        var tmpArray = new List<string>();
+        var location_names = new List<string>();
 
         for (int i = 0; i < AdLocation.all_locations.Length; i++)
         {
-            tmpArray.Add(AdLocation.all_locations[i]);
+            location_names.Add(AdLocation.all_locations[i]);
         }
 
-        locations.AddOptions(tmpArray);
+        locations.AddOptions(location_names);
     }
 
     public void ShowAd()

@@ -31,12 +31,12 @@ public class Bin : MonoBehaviour
         // and spawn nothing.
         if (PlayingAnimation("Idle"))
         {
-            GameObject temp = Instantiate(effects_list.pipe_smoke_explode,
+            GameObject smoke = Instantiate(effects_list.pipe_smoke_explode,
                 point.position, point.rotation);
             sound_manager.PlayLocalSound(sound_manager.trash,
                 this.transform, 1.0f);
             // Negative y flips the smoke puff upside down.
-            temp.transform.localScale = new Vector3(1.0f, -1.0f, 1.0f);
+            smoke.transform.localScale = new Vector3(1.0f, -1.0f, 1.0f);
             animator.SetTrigger("play");
             return true;
         }

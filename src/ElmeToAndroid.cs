@@ -43,9 +43,9 @@ public class ElmeToAndroid : InterfaceNativeBridge
 		
 		// This class name matches Utils.ANDROID_NATIVE_BRIDGE_CLASS, so a change must be made in
 		// both places.
-		using (var alertDialogClass = new AndroidJavaClass("com.calnenor.ane.AirCalneNor.unity.UnityBridge"))
+		using (var bridgeClass = new AndroidJavaClass("com.calnenor.ane.AirCalneNor.unity.UnityBridge"))
 		{
-			nativeBridge = alertDialogClass.CallStatic<AndroidJavaObject>("getInstance", activity);
+			nativeBridge = bridgeClass.CallStatic<AndroidJavaObject>("getInstance", activity);
 			
 			nativeBridge.CallStatic("Init", activity);
 			

@@ -116,7 +116,7 @@ public class Garden : MonoBehaviour
   void PlantSeed(float _veggie_x)
   {
     int i = 0;
-    bool grown_anything = true;
+    bool plant_new_seed = true;
     
     for(i = 0; i < growing_veggies.Count; i++)
     {
@@ -131,27 +131,27 @@ public class Garden : MonoBehaviour
       {
         growing_seedlings[i].Grow();
         // An occupied slot grows its seedling instead of getting a second seed.
-        grown_anything = false;
+        plant_new_seed = false;
       }
     }
 
-    if(grown_anything)
+    if(plant_new_seed)
       AddNewSeed(_veggie_x);
   }
 
   void AddNewSeed(float _x)
   {
-    GameObject res = veggies[Random.Range(0, veggies.Length)]; 
+    GameObject veggie = veggies[Random.Range(0, veggies.Length)]; 
 
     // Random depth of up to 0.4 below the bed line.
     Vector3 pos = new Vector3(_x, garden_y - (Random.value * .4f), seedling.transform.position.z);
-    GameObject _seedling = Instantiate(seedling, pos, seedling.transform.rotation);
-    _seedling.name = "Seed_Of_"+res.name;
+    GameObject new_seedling = Instantiate(seedling, pos, seedling.transform.rotation);
+    new_seedling.name = "Seed_Of_"+veggie.name;
 
-    Seedling _s = _seedling.GetComponent<Seedling>(); 
-    _s.sound_manager = sound_manager;
-    _s.Init(res, grow_ani_lenght);    
-    growing_seedlings.Add(_s);
+    Seedling seedling_control = new_seedling.GetComponent<Seedling>(); 
+    seedling_control.sound_manager = sound_manager;
+    seedling_control.Init(veggie, grow_ani_lenght);    
+    growing_seedlings.Add(seedling_control);
   }
 
   void PlayGrowAnimation(GameObject _seedling)

@@ -326,9 +326,9 @@ public class Market : MonoBehaviour
         if(num_on_scales >= collect_num)
           num_on_scales = collect_num;
 
-        int new_num_on_scales = collect_num - num_on_scales;
+        int left_to_collect = collect_num - num_on_scales;
         
-        text.text = new_num_on_scales.ToString();
+        text.text = left_to_collect.ToString();
         
         if(all_old_num_on_scales != all_num_on_scales)
         {

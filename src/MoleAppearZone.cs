@@ -117,8 +117,8 @@ public class MoleAppearZone : MonoBehaviour
             var spawn_pos = new Vector3(x, transform.position.y, mole_animated.transform.position.z);
             var new_mole = Instantiate(mole_animated, spawn_pos, mole_animated.transform.rotation);
 
-            var mole_click = new_mole.GetComponent<ClickObject>();
-            mole_holes.Add(mole_click);
+            var hole_click = new_mole.GetComponent<ClickObject>();
+            mole_holes.Add(hole_click);
             touch_controller.AddClickObject();
 
             SetAppearTime();

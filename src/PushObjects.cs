@@ -18,13 +18,13 @@ public class PushObjects : MonoBehaviour
     private List<Transform> col_transforms;
 
     private float dx;
-    private float prev_dx;
+    private float prev_x;
 
     // Start is called before the first frame update
     void Start()
     {
         dx = this_transform.position.x;
-        prev_dx = this_transform.position.x;
+        prev_x = this_transform.position.x;
         collisions = new List<Collider2D>();
         col_transforms = new List<Transform>();
         controls = new List<CharacterControl>();
@@ -120,8 +120,8 @@ public class PushObjects : MonoBehaviour
     void Update()
     {
         // Movement since the last frame, e.g. x going from 2.0 to 2.1 gives dx 0.1.
-        dx = (this_transform.position.x - prev_dx);
-        prev_dx = this_transform.position.x;
+        dx = (this_transform.position.x - prev_x);
+        prev_x = this_transform.position.x;
 
         HandleCollisions();
     }

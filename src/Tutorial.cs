@@ -97,17 +97,17 @@ public class Tutorial : MonoBehaviour {
 	}
 
 	bool CheckIfNeedDorvara(CharacterControl _fac){
-		string _name = _fac.GetTransform ().parent.name;
-		Debug.Log (_name);
-		if (_name == "FirePlace" && !has_cooked) {
+		string parent_name = _fac.GetTransform ().parent.name;
+		Debug.Log (parent_name);
+		if (parent_name == "FirePlace" && !has_cooked) {
 			return true;
-		} else if (_name == "Freeza_Cont" && !has_freezed) {
+		} else if (parent_name == "Freeza_Cont" && !has_freezed) {
 			return true;
-		} else if (_name == "MilkFactory" && !has_milked) {
+		} else if (parent_name == "MilkFactory" && !has_milked) {
 			return true;
-		} else if (_name == "FuelFactory" && !has_fueled) {
+		} else if (parent_name == "FuelFactory" && !has_fueled) {
 			return true;
-		} else if (_name == "SewingMashine" && !has_sewed) {
+		} else if (parent_name == "SewingMashine" && !has_sewed) {
 			return true;
 		}
 		return false;

@@ -6,7 +6,7 @@ public class WaterParticles : MonoBehaviour {
   public GameObject particle_col_effect;
   private ParticleSystem ps;
   private PolygonCollider2D[] objects;
-  List<ParticleCollisionEvent> enter = new List<ParticleCollisionEvent>();
+  List<ParticleCollisionEvent> collision_events = new List<ParticleCollisionEvent>();
 
   
 	void Start () {
@@ -24,10 +24,10 @@ public class WaterParticles : MonoBehaviour {
 
     // The reused list avoids per-collision allocation; only the first num_collisions entries are
     // valid.
-    int num_collisions = ps.GetCollisionEvents(obj, enter);
+    int num_collisions = ps.GetCollisionEvents(obj, collision_events);
 
     for(int i=0; i<num_collisions; i++) {
-      Vector3 _point = enter[i].intersection;
+      Vector3 _point = collision_events[i].intersection;
       AddSplashEffect(_point);
       
       // Every hit splashes, but planting happens only when the struck object has a

@@ -163,7 +163,7 @@ namespace CalneNor {
 			AdCompleted(completed);
 		}
 
-		public void DidCompleteRewardedVideo(CBLocation _cb_location, int rew) {
+		public void DidCompleteRewardedVideo(CBLocation _cb_location, int _reward) {
 			completed = true;
 		}
 
